@@ -8,10 +8,11 @@ using System.Threading;
 
 namespace Company_Using.Tests
 {
-    // Starts the site through stubs/start on a free port and stops it with its children.
+    // Starts the site through stubs/start on a free port, in a new working directory, and stops it with its children.
     public class SiteFixture : IDisposable
     {
         public readonly string Url;
+        public readonly string WorkDir = Directory.CreateTempSubdirectory().FullName;
         readonly Process server;
 
         public SiteFixture()
@@ -23,7 +24,7 @@ namespace Company_Using.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             Url = $"http://127.0.0.1:{port}/";
-            server = Process.Start("bash", $"\"{root}/stubs/start\" {port}");
+            server = Process.Start(new ProcessStartInfo("bash", $"\"{root}/stubs/start\" {port}") { WorkingDirectory = WorkDir });
             using var client = new HttpClient();
             for (int i = 0; !Answers(client); i++)
             {
@@ -42,6 +43,7 @@ namespace Company_Using.Tests
         {
             Process.Start("kill", server.Id.ToString()).WaitForExit();
             server.WaitForExit();
+            Directory.Delete(WorkDir, true);
         }
     }
 }
