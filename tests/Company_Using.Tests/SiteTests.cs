@@ -25,10 +25,10 @@ namespace Company_Using.Tests
             Regex.Matches(await client.GetStringAsync(page), @"type=""hidden"" name=""(\w+)"" id=""\w+"" value=""([^""]*)""")
                 .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
 
-        async Task<HttpResponseMessage> Login(string password)
+        async Task<HttpResponseMessage> Login(string password, string userId = "123")
         {
             var fields = await HiddenFields("_default.aspx");
-            fields["txt_User_ID"] = "123";
+            fields["txt_User_ID"] = userId;
             fields["passwordfield"] = password;
             fields["btn_Login"] = "登入";
             return await client.PostAsync("_default.aspx", new FormUrlEncodedContent(fields));
@@ -55,10 +55,12 @@ namespace Company_Using.Tests
         }
 
         [Fact]
-        public async Task WrongPasswordShowsAlert()
+        public async Task WrongPasswordOrAccountShowsAlert()
         {
             var response = await Login("456");
             Assert.Contains("alert('密碼錯誤')", await response.Content.ReadAsStringAsync());
+            response = await Login("123", "999");
+            Assert.Contains("alert('帳號不存在')", await response.Content.ReadAsStringAsync());
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace WebApplication1.Models
 
         try
             {
-                if (ds.Tables[0].Rows.Count == 0)
+                if (ds.Tables[0].Rows.Count == 0 || userId != ds.Tables[0].Rows[0]["ID"].ToString())
                 {
                     validResult = "帳號不存在";
                     result = "帳號不存在";
