@@ -21,18 +21,18 @@ namespace Company_Using.Web
                 //檔名
                 string name = FU1.FileName;
                 //副檔名
-                string houzui = Path.GetExtension(name).ToLowerInvariant();
+                string extension = Path.GetExtension(name).ToLowerInvariant();
                 //允許的副檔名清單
                 List<String> allowList = new List<string> { ".rar", ".7z", ".zip", ".jpg", ".bmp" };
-                if (allowList.IndexOf(houzui) == -1)
+                if (allowList.IndexOf(extension) == -1)
                 {
                     lblMessage.Text = "不允許該檔案上傳";
                     return;
                 }
 
                 //檔案大小  20MB / 21000000
-                int num = FU1.PostedFile.ContentLength;
-                if (num > 21000000)
+                int fileSize = FU1.PostedFile.ContentLength;
+                if (fileSize > 21000000)
                 {
                     lblMessage.Text = "檔案大小上限為 20MB，該檔案無法上傳";
                     return;
@@ -49,12 +49,12 @@ namespace Company_Using.Web
                 // 名稱不含副檔名的
                 string nameBase = Path.GetFileNameWithoutExtension(name);
                 // 重新命名的計數器
-                int Num2 = 1;
+                int counter = 1;
                 while (File.Exists(path))
                 {
-                    name = nameBase + "_" + Num2 + houzui;
+                    name = nameBase + "_" + counter + extension;
                     path = Path.Combine(dir, name);
-                    Num2++;
+                    counter++;
                 }
 
                 //執行檔案上傳
