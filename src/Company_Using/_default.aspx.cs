@@ -11,7 +11,7 @@ namespace Company_Using
 {
     public partial class _default : System.Web.UI.Page
     {
-        UserCheck __uc = new UserCheck();//new 這個Class
+        UserCheck userCheck = new UserCheck();//new 這個Class
 
         private string UserName;
         private string GroupID;
@@ -24,11 +24,11 @@ namespace Company_Using
 
         protected void btn_Login_Click(object sender, EventArgs e)
         {
-            //as backend把兩個input(使用者輸入的)參數傳進class物件(不能用靜態呼叫)__uc去驗證
+            //as backend把兩個input(使用者輸入的)參數傳進class物件(不能用靜態呼叫)userCheck去驗證
             //UserName為參照參數-帳號
             //GroupID為參照參數-GroupID
             //Result為參照參數-帳號和密碼驗證結果
-            string ReturnResult = __uc.IsValidatedUser(txt_User_ID.Value, passwordfield.Value, ref UserName, ref GroupID, ref Result);
+            string ReturnResult = userCheck.IsValidatedUser(txt_User_ID.Value, passwordfield.Value, ref UserName, ref GroupID, ref Result);
            
             if (ReturnResult == "確認正確")
             {
