@@ -48,7 +48,7 @@ namespace WebApplication1.Models
                     int sixMonthsBefore = Convert.ToInt32(dt.AddMonths(-6).ToString("yyyyMMdd"));
                     bool hasPwdUpdateDate = ds.Tables[0].Columns.Contains("PWDUPDATE_DATE");
 
-                    if (userPwd != ds.Tables[0].Rows[0][1].ToString()) //密碼和所輸的密碼不同
+                    if (userPwd != ds.Tables[0].Rows[0]["PW"].ToString()) //密碼和所輸的密碼不同
                     {
                         validResult = "密碼錯誤";
                         result = "密碼錯誤";
@@ -64,8 +64,8 @@ namespace WebApplication1.Models
                     else
                     {
                         //--剛剛沒判到的條件----
-                        userName = ds.Tables[0].Rows[0][0].ToString();//用取該列資料
-                        groupID = ds.Tables[0].Rows[0][2].ToString();
+                        userName = ds.Tables[0].Rows[0]["ID"].ToString();//用取該列資料
+                        groupID = ds.Tables[0].Rows[0]["groupID"].ToString();
                         result = "確認正確";
                     }
                 }
