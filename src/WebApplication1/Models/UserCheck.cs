@@ -44,8 +44,7 @@ namespace WebApplication1.Models
                 }
                 else // 有該筆帳號
                 {
-                    DateTime dt = DateTime.Now;
-                    int sixMonthsBefore = Convert.ToInt32(dt.AddMonths(-6).ToString("yyyyMMdd"));
+                    int sixMonthsBefore = Convert.ToInt32(DateTime.Now.AddMonths(-6).ToString("yyyyMMdd"));
                     bool hasPwdUpdateDate = ds.Tables[0].Columns.Contains("PWDUPDATE_DATE");
 
                     if (userPwd != ds.Tables[0].Rows[0]["PW"].ToString()) //密碼和所輸的密碼不同
